@@ -1,0 +1,87 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Configuration.Install;
+using System.Diagnostics;
+
+namespace InvokeESRIRegAsm {
+    [RunInstaller(true)]
+    public class Installer1: Installer {
+        private IContainer components;
+
+        public Installer1() {
+            InitializeComponent();
+        }
+
+        public override void Install(IDictionary stateSaver) {
+            base.Install(stateSaver);
+
+            // The tool path is quoted because the Common Program Files folder usually contains
+            // spaces.
+            string Command = "\"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\ArcGIS\\bin\\ESRIRegAsm.exe\"";
+            string Command1 = Context.Parameters["arg1"];
+            string Command2 = " /p:Desktop /s";
+
+            // The component path is quoted so a path with spaces stays one argument. For arg1 =
+            // C:\A B\c.dll this gives "C:\A B\c.dll" /p:Desktop /s.
+            string test = "\"" + Command1 + "\"" + Command2;
+
+            ExecuteCommand(Command, test, 30000);
+        }
+
+        public override void Uninstall(IDictionary savedState) {
+            base.Uninstall(savedState);
+            
+            string Command = "\"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\ArcGIS\\bin\\ESRIRegAsm.exe\"";
+            string Command1 = Context.Parameters["arg1"];
+            // The same arguments as Install, plus /u to unregister.
+            string Command2 = " /p:Desktop /u /s";
+
+            string test = "\"" + Command1 + "\"" + Command2;
+
+            ExecuteCommand(Command, test, 10000);
+        }
+
+        public static int ExecuteCommand(string Command1, string Command2, int Timeout) {
+            ProcessStartInfo ProcessInfo;
+            Process Process;
+
+            
+                ProcessInfo = new ProcessStartInfo(Command1, Command2);
+                ProcessInfo.CreateNoWindow = true;
+                // CreateNoWindow only takes effect when UseShellExecute is false.
+                ProcessInfo.UseShellExecute = false;
+                
+                Process = Process.Start(ProcessInfo);
+                
+                // Waits at most Timeout milliseconds: 30000 on install and 10000 on uninstall.
+                Process.WaitForExit(Timeout);
+                int ExitCode = Process.ExitCode;                
+                Process.Close();
+                return ExitCode;
+           
+        }
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing) {
+            if (disposing && (components != null)) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent() {
+            this.components = new System.ComponentModel.Container();
+        }
+        #endregion
+    }
+}
