@@ -264,7 +264,7 @@ namespace HEM2XML
                             // this value to decide whether to close the previous list.
                             this.featType = featType;
                         }
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(cursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
                         break;
                     }
                     dset = dsetEnum.Next();
@@ -325,8 +325,8 @@ namespace HEM2XML
             {
                 // The workspace and its factory are COM objects. Releasing them here frees the
                 // geodatabase lock on every exit path.
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(wrkspc);
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(workspaceFactory);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(wrkspc)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(wrkspc);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(workspaceFactory)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(workspaceFactory);
 
                 // RESET PUBLIC VARIABLES
                 progressCount = 0;
@@ -599,7 +599,7 @@ namespace HEM2XML
                 efeat = fcur.NextFeature();
 
             }
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(fcur);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(fcur)) System.Runtime.InteropServices.Marshal.ReleaseComObject(fcur);
         }
 
         private void addElement(ref XmlTextWriter tw, string fieldName, IFeature feature, IFeatureLayer fl)
@@ -694,7 +694,7 @@ namespace HEM2XML
                     progressCount += 1;
                     thisRow = rowCursor.NextRow();
                 }
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(rowCursor);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(rowCursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(rowCursor);
             }
         }
 

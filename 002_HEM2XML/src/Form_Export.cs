@@ -725,7 +725,7 @@ namespace HEM2XML
                 row = c.NextRow();
             }
             c.Flush();
-            Marshal.ReleaseComObject(c);
+            if (Marshal.IsComObject(c)) Marshal.ReleaseComObject(c);
 
             if (isNotValidCount < 1)
                 return true;
@@ -762,7 +762,7 @@ namespace HEM2XML
                 fe = c.NextFeature();
             }
             c.Flush();
-            Marshal.ReleaseComObject(c);
+            if (Marshal.IsComObject(c)) Marshal.ReleaseComObject(c);
 
             if (isNotValidCount < 1)
                 return true;
@@ -832,10 +832,10 @@ namespace HEM2XML
                     }
                 }
                 c1.Flush();
-                Marshal.ReleaseComObject(c1);
+                if (Marshal.IsComObject(c1)) Marshal.ReleaseComObject(c1);
             }
             c.Flush();
-            Marshal.ReleaseComObject(c);
+            if (Marshal.IsComObject(c)) Marshal.ReleaseComObject(c);
         }
 
         /// <summary>
@@ -897,10 +897,10 @@ namespace HEM2XML
                     }
                 }
                 c1.Flush();
-                Marshal.ReleaseComObject(c1);
+                if (Marshal.IsComObject(c1)) Marshal.ReleaseComObject(c1);
             }
             c.Flush();
-            Marshal.ReleaseComObject(c);
+            if (Marshal.IsComObject(c)) Marshal.ReleaseComObject(c);
         }
 
         /// <summary>
@@ -934,7 +934,7 @@ namespace HEM2XML
 
             }
             c.Flush();
-            Marshal.ReleaseComObject(c);
+            if (Marshal.IsComObject(c)) Marshal.ReleaseComObject(c);
 
             // check for duplicates
             var duplicates =
@@ -1000,14 +1000,14 @@ namespace HEM2XML
                 }
 
                 result = eventval;
-                Marshal.ReleaseComObject(semiC);
+                if (Marshal.IsComObject(semiC)) Marshal.ReleaseComObject(semiC);
             }
             else
             {
                 result = -1;
             }
 
-            Marshal.ReleaseComObject(c);
+            if (Marshal.IsComObject(c)) Marshal.ReleaseComObject(c);
 
             return result;
         }
@@ -1267,7 +1267,7 @@ namespace HEM2XML
             {
                 this.removeSubsetLayers();
                 this.deleteDatasets(this.fgdbScratchWksp);
-                Marshal.ReleaseComObject(this.fgdbScratchWksp);
+                if (Marshal.IsComObject(this.fgdbScratchWksp)) Marshal.ReleaseComObject(this.fgdbScratchWksp);
             }
         }
 
@@ -1786,7 +1786,7 @@ namespace HEM2XML
                 // A name already used in the scratch workspace clears every dataset there, not
                 // just the one with that name.
                 deleteDatasets(fgdbScratchWksp);
-                Marshal.ReleaseComObject(fgdbScratchWksp);
+                if (Marshal.IsComObject(fgdbScratchWksp)) Marshal.ReleaseComObject(fgdbScratchWksp);
             }
 
             IFeatureDataConverter fc = new FeatureDataConverterClass();
@@ -1833,15 +1833,12 @@ namespace HEM2XML
         }
 
         /// <summary>
-        /// The scratch workspace factory is created from its ProgID at run time.
+        /// The scratch workspace factory is created from its class, as BuildXML creates its
+        /// workspace factory.
         /// </summary>
         public IWorkspace OpenFileGdbScratchWorkspace()
         {
-            Type tWorkspaceFactory = Type.GetTypeFromProgID(
-                                      "esriDataSourcesGDB.FileGDBScratchWorkspaceFactory");
-            IScratchWorkspaceFactory2 pWorkspaceFactory =
-                                      (IScratchWorkspaceFactory2)
-                                    (Activator.CreateInstance(tWorkspaceFactory));
+            IScratchWorkspaceFactory2 pWorkspaceFactory = new ESRI.ArcGIS.DataSourcesGDB.FileGDBScratchWorkspaceFactoryClass();
 
             IWorkspace pWorkspace = pWorkspaceFactory.DefaultScratchWorkspace;
 
