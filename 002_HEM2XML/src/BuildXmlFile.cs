@@ -252,6 +252,10 @@ namespace HEM2XML
                                     }
 
                                     addEvent(ref writer, featType, hem_event, evt_name);
+                                    // The type of the layer just written is kept, because addEvent
+                                    // compares against it to decide whether to close the previous
+                                    // list. Rows skipped for MULTIROUTE_YN leave it unchanged.
+                                    this.featType = featType;
 
                                     if (AbortOperation())
                                     {
@@ -259,10 +263,6 @@ namespace HEM2XML
                                     }
                                 }
                             }
-                            // The row's type is stored in the field after every row, including
-                            // rows skipped for MULTIROUTE_YN, because addEvent compares against
-                            // this value to decide whether to close the previous list.
-                            this.featType = featType;
                         }
                         if (System.Runtime.InteropServices.Marshal.IsComObject(cursor)) System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
                         break;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using ESRI.ArcGIS.Geodatabase;
 
 namespace HEM2XML
@@ -37,12 +38,13 @@ namespace HEM2XML
             if (values == null)
             {
                 values = new ArrayList();
+                HashSet<object> seen = new HashSet<object>();
                 int fldIdx = Cursor.FindField(Field);
                 IRow row;
                 while ((row = Cursor.NextRow()) != null)
                 {
                     object value = row.get_Value(fldIdx);
-                    if (value != null && !(value is System.DBNull) && !values.Contains(value))
+                    if (value != null && !(value is System.DBNull) && seen.Add(value))
                     {
                         values.Add(value);
                     }

@@ -22,13 +22,12 @@ namespace HEM2XML.Tests
 
             string[] items = null;
             string label = null;
-            Ui.Run(command.OnClick, form =>
+            Ui.Run(command.OnClick, Ui.Dialog(form =>
             {
                 items = Ui.Find<ComboBox>(form, "cboFgdbList").Items.Cast<string>().ToArray();
                 label = Ui.Find<Label>(form, "lblQuery").Text;
                 form.Close();
-                return true;
-            });
+            }));
 
             Assert.Equal(new[] { Sample.Gdb, other }, items);
             Assert.Equal("SELECT * FROM HEM_POINT_EVENTS, HEM_LINE_EVENTS, HEM_AREA_EVENTS WHERE:", label);

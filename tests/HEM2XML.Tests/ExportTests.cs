@@ -30,15 +30,18 @@ namespace HEM2XML.Tests
             return h;
         }
 
-        [Fact]
-        public void BuildXmlExportsTheWholeGeodatabase()
+        private static XDocument Export(string gdb)
         {
             string zip = Path.Combine(Sample.NewFolder(), "Events.zip");
             File.WriteAllText(zip, "");
+            new BuildXmlFile(() => false).BuildXML(Settings(gdb, "Events.zip"), zip);
+            return Sample.ReadZip(zip);
+        }
 
-            new BuildXmlFile(() => false).BuildXML(Settings(Sample.Gdb, "Events.zip"), zip);
-
-            XDocument doc = Sample.ReadZip(zip);
+        [Fact]
+        public void BuildXmlExportsTheWholeGeodatabase()
+        {
+            XDocument doc = Export(Sample.Gdb);
             Assert.Equal("3", Sample.Header(doc, "point_event_total"));
             Assert.Equal("7", Sample.Header(doc, "evt2meta_total"));
             Assert.Equal("57001", Sample.Header(doc, "eventtype"));
@@ -63,6 +66,24 @@ namespace HEM2XML.Tests
 
             XElement source = events.Element(Sample.Evt + "SourceCitationList").Elements().First();
             Assert.Equal("2011-12-01", source.Element(Sample.Evt + "PublicationDate").Value);
+        }
+    
+        [Fact]
+        public void EachEventListHoldsOnlyItsOwnRecords()
+        {
+            // Sorted by EVENT_TYPE the rows are AREA N, LINE Y, LINE N, POINT N.
+            string gdb = Sample.Copy();
+            Sample.Edit(gdb, "HEM_EVENT_TABLES", t =>
+            {
+                t.Rows[1].ItemArray = new object[] { 2, "HEM_MULTIROUTE_LINE", "LINE", "Y" };
+                t.Rows[3].ItemArray = new object[] { 4, "HEM_LINE_EVENTS", "LINE", "N" };
+            });
+
+            XElement events = Export(gdb).Descendants(Sample.Evt + "EPAEvents").Single();
+
+            Assert.Equal(new[] { "AreaEventList", "LineEventList", "PointEventList" }, events.Elements().Take(3).Select(e => e.Name.LocalName));
+            foreach (XElement list in events.Elements().Take(3))
+                Assert.All(list.Elements(), r => Assert.Equal(list.Name.LocalName.Replace("List", "Record"), r.Name.LocalName));
         }
     }
 }

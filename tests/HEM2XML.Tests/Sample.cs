@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -42,6 +42,45 @@ namespace HEM2XML.Tests
             foreach (string file in Directory.GetFiles(Gdb))
                 File.Copy(file, Path.Combine(gdb, Path.GetFileName(file)));
             return gdb;
+        }
+
+        /// <summary>Changes one table or feature class of a copy.</summary>
+        public static void Edit(string gdb, string name, Action<DataTable> edit)
+        {
+            string file = Path.Combine(gdb, name + ".xml");
+            DataTable table = new DataTable();
+            table.ReadXml(file);
+            edit(table);
+            table.WriteXml(file, XmlWriteMode.WriteSchema);
+        }
+
+        /// <summary>A copy with count more point events, each with its FeatureToMetadata row.</summary>
+        public static string Large(int count)
+        {
+            string gdb = Copy();
+            Edit(gdb, "HEM_POINT_EVENTS", t => Repeat(t, count));
+            Edit(gdb, "HEMFeatureToMetadata", t => Repeat(t, count));
+            return gdb;
+        }
+
+        private static void Repeat(DataTable table, int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                DataRow row = table.NewRow();
+                row.ItemArray = table.Rows[0].ItemArray;
+                row["OBJECTID"] = 1000 + i;
+                row["Permanent_Identifier"] = "{" + Guid.NewGuid().ToString().ToUpper() + "}";
+                table.Rows.Add(row);
+            }
+        }
+
+        /// <summary>The command as ArcMap makes it, on a map of these geodatabases.</summary>
+        public static HEM2XMLCommand Command(params string[] gdbs)
+        {
+            HEM2XMLCommand command = new HEM2XMLCommand();
+            command.OnCreate(ArcMap.Program.Open(gdbs));
+            return command;
         }
 
         public static XDocument ReadZip(string zip)

@@ -27,10 +27,11 @@ namespace HEM2XML.Tests
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += delegate
                 {
-                    if (busy || Application.OpenForms.Count == 0)
+                    // A window that a modal box has disabled is not yet back in the user's hands.
+                    Form top = Application.OpenForms.Count == 0 ? null : Application.OpenForms[Application.OpenForms.Count - 1];
+                    if (busy || top == null || !top.Enabled)
                         return;
                     busy = true;
-                    Form top = Application.OpenForms[Application.OpenForms.Count - 1];
                     try
                     {
                         if (clock.Elapsed.TotalSeconds > 60)
@@ -74,6 +75,48 @@ namespace HEM2XML.Tests
         public static void Click(Form form, string button)
         {
             form.BeginInvoke((Action)(() => Find<Button>(form, button).PerformClick()));
+        }
+
+        /// <summary>A step on the export dialog.</summary>
+        public static Func<Form, bool> Dialog(Action<Form> act)
+        {
+            return form =>
+            {
+                if (!(form is Form_Export))
+                    return false;
+                act(form);
+                return true;
+            };
+        }
+
+        public static string Status(Form form)
+        {
+            return Find<StatusStrip>(form, "statusStripExport").Items["statusLabel"].Text;
+        }
+
+        /// <summary>A step that types the path into the save dialog and clicks Save.</summary>
+        public static Func<Form, bool> SaveAs(string path)
+        {
+            return form =>
+            {
+                Control[] controls = All(form).ToArray();
+                Button save = controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
+                if (save == null)
+                    return false;
+                controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                form.BeginInvoke((Action)save.PerformClick);
+                return true;
+            };
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                    yield return d;
+            }
         }
 
         /// <summary>A step that closes a message box with this caption and hands its text on.</summary>
