@@ -514,11 +514,6 @@ namespace HEM2XML
 
         private void addEvent(ref XmlTextWriter tw, string evttyp, IFeatureLayer flyr, string flyrName)
         {
-            // The per-type counter is read by name, so the field names areaLayerBeforeCount,
-            // lineLayerBeforeCount and pointLayerBeforeCount must stay exactly "<evttyp
-            // lowercased>LayerBeforeCount"; renaming one makes this reflection call throw at run
-            // time.
-            int layerPointsBeforeCount = (int)this.GetType().InvokeMember((evttyp.ToLower() + "LayerBeforeCount"), BindingFlags.GetField | BindingFlags.NonPublic | BindingFlags.Instance, null, this, null);
             // featType holds the type of the previous layer written. When the type changes, the
             // open list element of the previous type is closed first, so lists never nest inside
             // each other.
@@ -526,11 +521,10 @@ namespace HEM2XML
             {
                 tw.WriteEndElement();
             }
-            // The list element is opened only when the counter equals 1. In the subset path the
-            // counter is the full list size, so a second layer of the same type does not reopen
-            // the list; in the whole-file path the counter is incremented just before each call,
-            // so only the first layer of a type opens it.
-            if (layerPointsBeforeCount == 1)
+            // The list element is opened by the first layer of each type, whose type differs from
+            // the previous layer's; a later layer of the same type, in the whole-file or the
+            // subset path, adds its records to the list already open.
+            if (featType != evttyp)
             {
                 tw.WriteStartElement(evttyp + "EventList");
             }

@@ -3,6 +3,9 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using ESRI.ArcGIS.ArcMapUI;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Framework;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace HEM2XML.Tests
@@ -78,8 +81,16 @@ namespace HEM2XML.Tests
         /// <summary>The command as ArcMap makes it, on a map of these geodatabases.</summary>
         public static HEM2XMLCommand Command(params string[] gdbs)
         {
+            Map map;
+            return Command(out map, gdbs);
+        }
+
+        public static HEM2XMLCommand Command(out Map map, params string[] gdbs)
+        {
+            MxApplication app = ArcMap.Program.Open(gdbs);
+            map = (Map)((IMxDocument)app.Document).FocusMap;
             HEM2XMLCommand command = new HEM2XMLCommand();
-            command.OnCreate(ArcMap.Program.Open(gdbs));
+            command.OnCreate(app);
             return command;
         }
 
