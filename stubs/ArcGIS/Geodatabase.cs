@@ -55,7 +55,6 @@ namespace ESRI.ArcGIS.Geodatabase
     public interface IEnumDataset
     {
         IDataset Next();
-        void Reset();
     }
 
     public interface IGeoDataset
@@ -70,13 +69,11 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public interface IField
     {
-        string Name { get; }
         esriFieldType Type { get; }
     }
 
     public interface IFields
     {
-        int FieldCount { get; }
         IField get_Field(int index);
         int FindField(string name);
     }
@@ -114,7 +111,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public interface ICursor
     {
-        IFields Fields { get; }
         int FindField(string name);
         IRow NextRow();
         void Flush();
@@ -269,7 +265,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public class Field : IField
     {
-        public string Name { get; set; }
         public esriFieldType Type { get; set; }
     }
 
@@ -284,8 +279,6 @@ namespace ESRI.ArcGIS.Geodatabase
         {
             columns = data.Columns;
         }
-
-        public int FieldCount { get { return columns.Count; } }
 
         public IField get_Field(int index)
         {
@@ -303,7 +296,7 @@ namespace ESRI.ArcGIS.Geodatabase
                 type = esriFieldType.esriFieldTypeDouble;
             else if (c.DataType == typeof(DateTime))
                 type = esriFieldType.esriFieldTypeDate;
-            return new Field { Name = c.ColumnName, Type = type };
+            return new Field { Type = type };
         }
 
         public int FindField(string name)
@@ -351,8 +344,6 @@ namespace ESRI.ArcGIS.Geodatabase
             this.table = table;
             this.rows = rows;
         }
-
-        public IFields Fields { get { return table.Fields; } }
 
         public int FindField(string name)
         {
@@ -480,11 +471,6 @@ namespace ESRI.ArcGIS.Geodatabase
         public IDataset Next()
         {
             return next < datasets.Count ? datasets[next++] : null;
-        }
-
-        public void Reset()
-        {
-            next = 0;
         }
     }
 
