@@ -326,7 +326,7 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public IGeometry Shape
         {
-            get { return Geometry.Shape.FromWkt(row["SHAPE"].ToString()); }
+            get { return row["SHAPE"] is DBNull ? null : Geometry.Shape.FromWkt(row["SHAPE"].ToString()); }
         }
     }
 
