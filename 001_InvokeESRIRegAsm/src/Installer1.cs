@@ -26,7 +26,12 @@ namespace InvokeESRIRegAsm {
             // C:\A B\c.dll this gives "C:\A B\c.dll" /p:Desktop /s.
             string test = "\"" + Command1 + "\"" + Command2;
 
-            ExecuteCommand(Command, test, 30000);
+            // A nonzero exit code means the component was not registered, so the setup fails and
+            // rolls back.
+            int ExitCode = ExecuteCommand(Command, test, 30000);
+            if (ExitCode != 0) {
+                throw new InstallException("ESRIRegAsm.exe exited with code " + ExitCode + ".");
+            }
         }
 
         public override void Uninstall(IDictionary savedState) {
@@ -44,9 +49,9 @@ namespace InvokeESRIRegAsm {
 
         public static int ExecuteCommand(string Command1, string Command2, int Timeout) {
             ProcessStartInfo ProcessInfo;
-            Process Process;
+            Process Process = null;
 
-            
+            try {
                 ProcessInfo = new ProcessStartInfo(Command1, Command2);
                 ProcessInfo.CreateNoWindow = true;
                 // CreateNoWindow only takes effect when UseShellExecute is false.
@@ -54,12 +59,16 @@ namespace InvokeESRIRegAsm {
                 
                 Process = Process.Start(ProcessInfo);
                 
-                // Waits at most Timeout milliseconds: 30000 on install and 10000 on uninstall.
-                Process.WaitForExit(Timeout);
-                int ExitCode = Process.ExitCode;                
-                Process.Close();
+                // Waits at most Timeout milliseconds: 30000 on install and 10000 on uninstall. A
+                // tool still running then is left to finish, and 0 is returned, as its exit code
+                // is not known yet.
+                int ExitCode = Process.WaitForExit(Timeout) ? Process.ExitCode : 0;
                 return ExitCode;
-           
+            } finally {
+                if (Process != null) {
+                    Process.Close();
+                }
+            }
         }
 
         /// <summary>
