@@ -97,9 +97,9 @@ namespace HEM2XML
 
             try
             {
-                // FileMode.Open requires the target file to exist already; the zip stream
-                // overwrites it from the start.
-                fs = new FileStream(fsName, FileMode.Open);
+                // FileMode.Create makes the target file or empties the one already there, so no
+                // bytes of an older file are left after the zip.
+                fs = new FileStream(fsName, FileMode.Create);
                 gzOs = new ZipOutputStream(fs);
                 // The entry name comes from the title with its last four characters removed, for
                 // example "Events.zip" gives "Events.xml". A title shorter than four characters
@@ -146,13 +146,12 @@ namespace HEM2XML
                                 addEvent(ref writer, "Area", hem_event, layerSubsetName);
                                 featType = "Area";
 
-                                // After each layer the cancel callback is checked and the partial
-                                // file is deleted, but the export still goes on. Inside a layer,
-                                // addEvent throws UserCancelException, which ends the run through
-                                // the catch block.
+                                // After each layer, as inside a layer in addEvent, a cancel throws
+                                // UserCancelException, which ends the run through the catch block
+                                // that deletes the partial file.
                                 if (AbortOperation())
                                 {
-                                    cancelCleanup(fs);
+                                    throw new UserCancelException("Process cancelled.");
                                 }
                             }
                         }
@@ -170,7 +169,7 @@ namespace HEM2XML
 
                                 if (AbortOperation())
                                 {
-                                    cancelCleanup(fs);
+                                    throw new UserCancelException("Process cancelled.");
                                 }
                             }
                         }
@@ -188,7 +187,7 @@ namespace HEM2XML
 
                                 if (AbortOperation())
                                 {
-                                    cancelCleanup(fs);
+                                    throw new UserCancelException("Process cancelled.");
                                 }
                             }
                         }
@@ -204,7 +203,9 @@ namespace HEM2XML
 
                 dsetEnum = wrkspc.get_Datasets(esriDatasetType.esriDTTable);
                 dset = dsetEnum.Next();
-                while (dset != null)
+                // A subset export has written its layers above; only the whole file reads the
+                // event table list.
+                while (dset != null && (string)hshtble["subset"] != "Y")
                 {
                     if (dset.Name.ToUpper() == "HEM_EVENT_TABLES")
                     {
@@ -259,7 +260,7 @@ namespace HEM2XML
 
                                     if (AbortOperation())
                                     {
-                                        cancelCleanup(fs);
+                                        throw new UserCancelException("Process cancelled.");
                                     }
                                 }
                             }
@@ -314,19 +315,29 @@ namespace HEM2XML
                 {
                     OnProgressChange(new ProgressEventArgs(0, ((UserCancelException)e).hemError));
                 }
+                else
+                {
+                    OnProgressChange(new ProgressEventArgs(0, e.Message));
+                }
                 // The writer and zip stream are closed before cancelCleanup, so the file handle is
-                // released before the delete is attempted.
-                writer.Flush();
-                writer.Close();
-                gzOs.Close();
-                cancelCleanup(fs);
+                // released before the delete is attempted. An error before they are made leaves
+                // them null.
+                if (writer != null)
+                {
+                    writer.Flush();
+                    writer.Close();
+                }
+                if (gzOs != null)
+                    gzOs.Close();
+                if (fs != null)
+                    cancelCleanup(fs);
             }
             finally
             {
                 // The workspace and its factory are COM objects. Releasing them here frees the
                 // geodatabase lock on every exit path.
-                if (System.Runtime.InteropServices.Marshal.IsComObject(wrkspc)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(wrkspc);
-                if (System.Runtime.InteropServices.Marshal.IsComObject(workspaceFactory)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(workspaceFactory);
+                if (wrkspc != null && System.Runtime.InteropServices.Marshal.IsComObject(wrkspc)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(wrkspc);
+                if (workspaceFactory != null && System.Runtime.InteropServices.Marshal.IsComObject(workspaceFactory)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(workspaceFactory);
 
                 // RESET PUBLIC VARIABLES
                 progressCount = 0;
@@ -450,10 +461,9 @@ namespace HEM2XML
 
         private FeatureLayer GetHemEvent(IWorkspace ws, string lName)
         {
-            // If no feature class has a matching name and a supported shape, a new empty layer is
-            // returned, never null. The null checks made by callers therefore never catch a
-            // missing layer.
-            FeatureLayer retLayer = new FeatureLayerClass();
+            // If no feature class has a matching name and a supported shape, null is returned, and
+            // the callers skip the missing layer.
+            FeatureLayer retLayer = null;
             IFeatureLayer tmpLayer = new FeatureLayerClass();
 
             IEnumDataset dsetEnum = ws.get_Datasets(esriDatasetType.esriDTFeatureClass);
@@ -754,8 +764,8 @@ namespace HEM2XML
 
         private void cancelCleanup(FileStream fileStream)
         {
-            // Deleting by path works even while the stream is still open elsewhere in the flow. If
-            // the delete fails, the error is swallowed, so a partial file may be left behind.
+            // The streams are closed before the delete. If the delete fails, the error is
+            // swallowed, so a partial file may be left behind.
             FileInfo thisFile = new FileInfo(fileStream.Name);
             try
             {

@@ -203,7 +203,11 @@ namespace HEM2XML
             System.Windows.Forms.Application.DoEvents();
 
             if (cboFgdbList.SelectedIndex == -1)
+            {
+                btnExport.Enabled = true;
+                updateGUIDelegate(0, "");
                 return;
+            }
 
             // 
             // Revalidate the current event tables in the FGDB since edits could have occurred
@@ -559,7 +563,9 @@ namespace HEM2XML
                 bool hasOrig = RequiredFieldValueCheck(fc, "Source_Originator");
 
                 bool hasPermNum = RequiredFieldValueCheck(fc, this.g_PermID);
-                DoGUIDUniquenessCheck(fc, this.g_PermID);
+                // A missing field has been reported above and has no values to compare.
+                if (fc.FindField(this.g_PermID) != -1)
+                    DoGUIDUniquenessCheck(fc, this.g_PermID);
 
                 //check to see if There are any records in the layer
                 if (hasEventType && fc.FeatureCount(null) > 0)
@@ -1414,6 +1420,14 @@ namespace HEM2XML
                 hashtable.Add("metadata_total", 0);
                 hashtable.Add("source_citation_total", 0);
 
+                // The counts and messages of an earlier validation are not the subset's, and the
+                // checks of every subset layer add to one message.
+                this.hemFeatureToMetadataCount = 0;
+                this.areaCount = 0;
+                this.pointCount = 0;
+                this.lineCount = 0;
+                this.errorCheckMsg = "";
+
                 foreach (string s in lyrNames)
                 {
                     // Create a query def based on a workspace and alphanumeric where clause
@@ -1464,7 +1478,6 @@ namespace HEM2XML
                             }
 
                             //re-run checks
-                            this.errorCheckMsg = "";
                             this.doFeatureClassChecks(subsetLayer.FeatureClass, subsetLayer.Name);
                         }
 
@@ -1473,7 +1486,8 @@ namespace HEM2XML
                         int fldIdx_pid = p.FindField(this.g_PermID);
                         IRow row;
 
-                        while ((row = p.NextRow()) != null)
+                        // A layer without the field, reported by its checks, adds no identifiers.
+                        while (fldIdx_pid != -1 && (row = p.NextRow()) != null)
                         {
                             // Permanent identifiers are collected quoted for the IN list below. A
                             // null value becomes ''.
@@ -1646,6 +1660,7 @@ namespace HEM2XML
                     }
                     lyr_row = lyr_csr.NextRow();
                 }
+                if (Marshal.IsComObject(lyr_csr)) Marshal.ReleaseComObject(lyr_csr);
 
                 // Drops the trailing ", " left by the loop, so "A, B, " becomes "A, B". When no
                 // row qualifies the string is empty, Remove throws, and the catch below reports
@@ -1787,6 +1802,9 @@ namespace HEM2XML
                 // just the one with that name.
                 deleteDatasets(fgdbScratchWksp);
                 if (Marshal.IsComObject(fgdbScratchWksp)) Marshal.ReleaseComObject(fgdbScratchWksp);
+                // The released workspace is opened again, as the later layers and tables are
+                // copied into it.
+                fgdbScratchWksp = OpenFileGdbScratchWorkspace();
             }
 
             IFeatureDataConverter fc = new FeatureDataConverterClass();

@@ -33,7 +33,7 @@ namespace HEM2XML.Tests
         private static XDocument Export(string gdb)
         {
             string zip = Path.Combine(Sample.NewFolder(), "Events.zip");
-            File.WriteAllText(zip, "");
+            File.WriteAllText(zip, new string('x', 100000));
             new BuildXmlFile(() => false).BuildXML(Settings(gdb, "Events.zip"), zip);
             return Sample.ReadZip(zip);
         }
@@ -66,6 +66,15 @@ namespace HEM2XML.Tests
 
             XElement source = events.Element(Sample.Evt + "SourceCitationList").Elements().First();
             Assert.Equal("2011-12-01", source.Element(Sample.Evt + "PublicationDate").Value);
+
+            // A failed export reports its error and leaves no file.
+            string failed = Path.Combine(Sample.NewFolder(), "x");
+            string message = null;
+            BuildXmlFile build = new BuildXmlFile(() => false);
+            build.Progress += (progress, state) => message = (string)state;
+            build.BuildXML(Settings(Sample.Gdb, "x"), failed);
+            Assert.False(File.Exists(failed));
+            Assert.NotNull(message);
         }
     
         [Fact]
@@ -77,6 +86,7 @@ namespace HEM2XML.Tests
             {
                 t.Rows[1].ItemArray = new object[] { 2, "HEM_MULTIROUTE_LINE", "LINE", "Y" };
                 t.Rows[3].ItemArray = new object[] { 4, "HEM_LINE_EVENTS", "LINE", "N" };
+                t.Rows.Add(5, "HEM_MISSING_EVENTS", "POINT", "N");
             });
 
             XElement events = Export(gdb).Descendants(Sample.Evt + "EPAEvents").Single();

@@ -112,6 +112,28 @@ namespace HEM2XML.Tests
         }
 
         [Fact]
+        public void SubsetChecksKeepEachLayersErrorsAndNotThoseOfAnEarlierValidation()
+        {
+            string gdb = Sample.Copy();
+            Sample.Edit(gdb, "HEM_POINT_EVENTS", t => t.Columns.Remove("Permanent_Identifier"));
+            string validation = null;
+            string results = null;
+            string subset = null;
+            Ui.Run(Sample.Command(gdb).OnClick,
+                Ui.Dialog(form => Ui.Click(form, "btnExport")),
+                Ui.MessageBox("Error", t => validation = t),
+                Query(Filter),
+                Ui.MessageBox("Results", t => results = t),
+                Ui.Dialog(form => Ui.Click(form, "btnExport")),
+                Ui.MessageBox("Error", t => subset = t),
+                Ui.Dialog(form => Ui.Click(form, "btnCancel")));
+
+            Assert.Contains("HEM_POINT_EVENTS: Permanent_Identifier is a required field.", validation);
+            Assert.StartsWith(string.Join(Environment.NewLine, "Point total: 2", "Line total: 1", "Area total: 1"), results);
+            Assert.Contains("HEM_POINT_EVENTS_subset: Permanent_Identifier is a required field.", subset);
+        }
+
+        [Fact]
         public void ClearAndCloseRemoveTheSubset()
         {
             Map map;
