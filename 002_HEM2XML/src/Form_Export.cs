@@ -1396,6 +1396,9 @@ namespace HEM2XML
 
             // Open FileGDB Scratch Workspace
             this.fgdbScratchWksp = this.OpenFileGdbScratchWorkspace();
+            // A subset that an earlier dialog left in scratch is deleted as well, so that no later
+            // copy clears the ones this query has made.
+            this.deleteDatasets(fgdbScratchWksp);
 
             string whereClause = txtBxQuery.Text;
             // A filter needs query text, a selected geodatabase, and a readable HEM_EVENT_TABLES

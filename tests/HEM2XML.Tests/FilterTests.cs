@@ -72,6 +72,14 @@ namespace HEM2XML.Tests
                 Ui.Dialog(form => form.Close()));
             Assert.Equal("No subset of features has been selected!", nothing);
 
+            // An earlier dialog's subset export leaves its scratch copies behind.
+            Ui.Run(Sample.Command(Sample.Gdb).OnClick,
+                Query("Source_FeatureID = 'A3'"),
+                Ui.MessageBox("Results"),
+                Ui.Dialog(form => Ui.Click(form, "btnExport")),
+                Ui.SaveAs(Path.Combine(Sample.NewFolder(), "Line.zip")),
+                Ui.MessageBox("Process finished"));
+
             XDocument doc = QueryAndExport(Sample.Gdb, (map, results) =>
             {
                 Assert.StartsWith(string.Join(Environment.NewLine, "Point total: 2", "Line total: 1", "Area total: 1",
