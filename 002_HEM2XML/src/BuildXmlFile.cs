@@ -317,7 +317,7 @@ namespace HEM2XML
                 }
                 else
                 {
-                    OnProgressChange(new ProgressEventArgs(0, e.Message));
+                    OnProgressChange(new ProgressEventArgs(0, "An error occurred: " + e.Message));
                 }
                 // The writer and zip stream are closed before cancelCleanup, so the file handle is
                 // released before the delete is attempted. An error before they are made leaves

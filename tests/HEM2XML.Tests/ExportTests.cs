@@ -74,7 +74,7 @@ namespace HEM2XML.Tests
             build.Progress += (progress, state) => message = (string)state;
             build.BuildXML(Settings(Sample.Gdb, "x"), failed);
             Assert.False(File.Exists(failed));
-            Assert.NotNull(message);
+            Assert.StartsWith("An error occurred: ", message);
         }
     
         [Fact]
