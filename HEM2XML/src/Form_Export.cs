@@ -789,7 +789,7 @@ namespace HEM2XML
 
             ICursor c = fc.Search(null, false) as ICursor;
 
-            IDataStatisticsECL dataStats = new DataStatisticsClassECL();
+            IDataStatistics dataStats = new DataStatisticsClass();
             dataStats.Field = fldNme;
             dataStats.Cursor = c as ICursor;
             IEnumerator e = dataStats.UniqueValues;
@@ -859,7 +859,7 @@ namespace HEM2XML
             ITable tbl = ds as ITable;
             ICursor c = tbl.Search(null, true);
 
-            IDataStatisticsECL dataStats = new DataStatisticsClassECL();
+            IDataStatistics dataStats = new DataStatisticsClass();
             dataStats.Field = fldNme;
             dataStats.Cursor = c as ICursor;
             IEnumerator e = dataStats.UniqueValues;
@@ -977,7 +977,7 @@ namespace HEM2XML
 
             ICursor c = fc.Search(null, false) as ICursor;
 
-            IDataStatisticsECL dataStats = new DataStatisticsClassECL();
+            IDataStatistics dataStats = new DataStatisticsClass();
             dataStats.Field = g_EventType;
             dataStats.Cursor = c as ICursor;
             IEnumerator e = dataStats.UniqueValues;

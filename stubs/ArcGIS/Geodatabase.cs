@@ -3,6 +3,7 @@
 // "<Name>.xml" holding a DataTable with its schema. A feature class has a SHAPE column of WKT and
 // the extended properties ShapeType, FeatureType, SpatialReference and FactoryCode.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -260,6 +261,56 @@ namespace ESRI.ArcGIS.Geodatabase
         {
             Table table = (Table)Table;
             Rows = new Cursor(table, table.Data.Select("", Fields + order));
+        }
+    }
+
+    public interface IDataStatistics
+    {
+        string Field { set; }
+        ICursor Cursor { set; }
+        IEnumerator UniqueValues { get; }
+        int UniqueValueCount { get; }
+    }
+
+    /// <summary>
+    /// The distinct non-null values of Field over the rows of Cursor. The cursor is read once, on
+    /// the first request.
+    /// </summary>
+    public class DataStatisticsClass : IDataStatistics
+    {
+        private ArrayList values;
+
+        public string Field { get; set; }
+        public ICursor Cursor { get; set; }
+
+        public IEnumerator UniqueValues
+        {
+            get { return GetValues().GetEnumerator(); }
+        }
+
+        public int UniqueValueCount
+        {
+            get { return GetValues().Count; }
+        }
+
+        private ArrayList GetValues()
+        {
+            if (values == null)
+            {
+                values = new ArrayList();
+                HashSet<object> seen = new HashSet<object>();
+                int fldIdx = Cursor.FindField(Field);
+                IRow row;
+                while ((row = Cursor.NextRow()) != null)
+                {
+                    object value = row.get_Value(fldIdx);
+                    if (value != null && !(value is DBNull) && seen.Add(value))
+                    {
+                        values.Add(value);
+                    }
+                }
+            }
+            return values;
         }
     }
 
