@@ -558,9 +558,9 @@ namespace HEM2XML
                 }
 
                 //check to make sure they have certain fields
-                bool hasEventType = RequiredFieldValueCheck(fc, "EventType");
-                bool hasSrcFtrId = RequiredFieldValueCheck(fc, "Source_FeatureID");
-                bool hasOrig = RequiredFieldValueCheck(fc, "Source_Originator");
+                bool hasEventType = RequiredFieldValueCheck(fc, this.g_EventType);
+                bool hasSrcFtrId = RequiredFieldValueCheck(fc, this.g_SourceFeatureID);
+                bool hasOrig = RequiredFieldValueCheck(fc, this.g_SourceOrig);
 
                 bool hasPermNum = RequiredFieldValueCheck(fc, this.g_PermID);
                 // A missing field has been reported above and has no values to compare.
