@@ -499,11 +499,9 @@ namespace HEM2XML
 
         private ITable GetHemTable(IWorkspace ws, string tName)
         {
-            ITable hemTable = null;
-
             // If no table matches, an empty standalone table is returned instead of null, so the
             // null check in addMetaElements does not skip it.
-            hemTable = new StandaloneTableClass();
+            ITable hemTable = new StandaloneTableClass();
 
             IEnumDataset dsetEnum = ws.get_Datasets(esriDatasetType.esriDTTable);
 
@@ -632,15 +630,14 @@ namespace HEM2XML
                     // the raw text is written.
                     if (fieldName.Contains("Date"))
                     {
-                        string fd = feature.get_Value(intFldID).ToString();
                         try
                         {
-                            DateTime dt = Convert.ToDateTime(fd);
+                            DateTime dt = Convert.ToDateTime(fValue);
                             tw.WriteElementString(fieldName, dt.ToString("yyyy-MM-dd"));
                         }
                         catch
                         {
-                            tw.WriteElementString(fieldName, fd);
+                            tw.WriteElementString(fieldName, fValue);
                         }
                     }
                     else if (fieldName.Contains("Measure"))
@@ -648,7 +645,7 @@ namespace HEM2XML
                         double dval;
                         try
                         {
-                            dval = Convert.ToDouble(feature.get_Value(intFldID).ToString());
+                            dval = Convert.ToDouble(fValue);
                         }
                         catch
                         {
@@ -660,8 +657,7 @@ namespace HEM2XML
                     }
                     else
                     {
-                        string fieldVal = feature.get_Value(intFldID).ToString();
-                        tw.WriteElementString(fieldName, fieldVal);
+                        tw.WriteElementString(fieldName, fValue);
                     }
                 }
             }

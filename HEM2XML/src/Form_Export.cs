@@ -513,7 +513,6 @@ namespace HEM2XML
             IFeatureLayer fl = new FeatureLayerClass();
             IEnumDataset ds = ws.get_Datasets(esriDatasetType.esriDTFeatureClass);
             FeatureClass outFc;
-            IFeatureClass fc = null;
 
             outFc = ds.Next() as FeatureClass;
             while (outFc != null)
@@ -529,8 +528,7 @@ namespace HEM2XML
             }
             // When no name matches, the new layer has no feature class, so null is returned and
             // the caller reports the layer as missing.
-            fc = (lyr as IFeatureLayer).FeatureClass;
-            return fc;
+            return (lyr as IFeatureLayer).FeatureClass;
         }
 
         /// <summary>
@@ -715,10 +713,9 @@ namespace HEM2XML
                 //check value within field
                 int fldIdx = tbl.Fields.FindField(fldNme);
                 IField fld = tbl.Fields.get_Field(fldIdx);
-                string value = null;
                 // A null value turns into an empty string, which fails the pattern and is
                 // reported.
-                value = row.get_Value(fldIdx).ToString();
+                string value = row.get_Value(fldIdx).ToString();
 
                 bool reqm = Regex.IsMatch(value, guid_regex);
 
@@ -750,7 +747,7 @@ namespace HEM2XML
             int isNotValidCount = 0;
             IFeature fe;
             IFeatureCursor c;
-            c = c = fc.Search(null, false);
+            c = fc.Search(null, false);
             fe = c.NextFeature();
 
             while (fe != null)
@@ -791,7 +788,7 @@ namespace HEM2XML
 
             IDataStatistics dataStats = new DataStatisticsClass();
             dataStats.Field = fldNme;
-            dataStats.Cursor = c as ICursor;
+            dataStats.Cursor = c;
             IEnumerator e = dataStats.UniqueValues;
             e.Reset(); //move the cursor to the beginning of recordset
             while (e.MoveNext())
@@ -861,7 +858,7 @@ namespace HEM2XML
 
             IDataStatistics dataStats = new DataStatisticsClass();
             dataStats.Field = fldNme;
-            dataStats.Cursor = c as ICursor;
+            dataStats.Cursor = c;
             IEnumerator e = dataStats.UniqueValues;
             e.Reset(); //move the cursor to the beginning of recordset
             while (e.MoveNext())
@@ -944,7 +941,7 @@ namespace HEM2XML
 
             // check for duplicates
             var duplicates =
-            from a in outputList.ToArray().Cast<string>().Select(item => item)
+            from a in outputList.ToArray().Cast<string>()
             group a by a into grp
             select new { Word = grp.Key, Count = grp.Count() } into x
             where x.Count >= 2
@@ -979,7 +976,7 @@ namespace HEM2XML
 
             IDataStatistics dataStats = new DataStatisticsClass();
             dataStats.Field = g_EventType;
-            dataStats.Cursor = c as ICursor;
+            dataStats.Cursor = c;
             IEnumerator e = dataStats.UniqueValues;
             e.Reset(); //move the cursor to the beginning of recordset
             while (e.MoveNext()) { e.MoveNext(); }
@@ -1545,7 +1542,7 @@ namespace HEM2XML
                     if (this.f2mTable.RowCount(null) > 0)
                     {
                         // add the subset table onto the map
-                        m_tableCollection.AddTable(this.f2mTable as ITable);
+                        m_tableCollection.AddTable(this.f2mTable);
                         m_mxDoc.UpdateContents();
                         hashtable["evt2meta_total"] = this.f2mTable.RowCount(null);
                         this.hemFeatureToMetadataCount = this.f2mTable.RowCount(null);
@@ -1582,7 +1579,7 @@ namespace HEM2XML
                     if (this.metTable != null)
                     {
                         // add the subset table onto the map
-                        m_tableCollection.AddTable(this.metTable as ITable);
+                        m_tableCollection.AddTable(this.metTable);
                         m_mxDoc.UpdateContents();
                         hashtable["metadata_total"] = this.metTable.RowCount(null);
                     }
@@ -1611,7 +1608,7 @@ namespace HEM2XML
                     // add the subset table onto the map
                     if (this.scTable != null)
                     {
-                        m_tableCollection.AddTable(this.scTable as ITable);
+                        m_tableCollection.AddTable(this.scTable);
                         m_mxDoc.UpdateContents();
                         hashtable["source_citation_total"] = this.scTable.RowCount(null);
                     }
@@ -1633,7 +1630,7 @@ namespace HEM2XML
         {
             // Operator buttons append their caption and a space, then return focus to the filter
             // box.
-            txtBxQuery.AppendText(((Button)sender).Text.ToString() + " ");
+            txtBxQuery.AppendText(((Button)sender).Text + " ");
             txtBxQuery.Focus();
         }
 
@@ -1747,7 +1744,7 @@ namespace HEM2XML
                 // leave its total unchanged. Otherwise the rows are copied into the scratch
                 // geodatabase under tableName.
                 if (queryTable.RowCount(null) > 0)
-                    return (ITable)this.ConvertTable(queryTable, fgdbScratchWksp, tableName);
+                    return this.ConvertTable(queryTable, fgdbScratchWksp, tableName);
                 else
                     return null;
             }
@@ -1782,7 +1779,7 @@ namespace HEM2XML
             IFeatureClassName outFCName = new FeatureClassName() as IFeatureClassName;
             // An empty newName keeps the input class name.
             IDatasetName outDatasetName = outFCName as ESRI.ArcGIS.Geodatabase.IDatasetName;
-            (outFCName as ESRI.ArcGIS.Geodatabase.IDatasetName).Name = newName == "" ? (inFCName as ESRI.ArcGIS.Geodatabase.IDatasetName).Name : newName;
+            outDatasetName.Name = newName == "" ? (inFCName as ESRI.ArcGIS.Geodatabase.IDatasetName).Name : newName;
             outDatasetName.WorkspaceName = outWorkspaceName;
 
             // Perform additional field validation.
@@ -1833,7 +1830,7 @@ namespace HEM2XML
             IWorkspaceName outWorkspaceName = (outWorkspace as IDataset).FullName as IWorkspaceName;
             ITableName outTableName = new TableNameClass() as ITableName;
             IDatasetName outDatasetName = outTableName as IDatasetName;
-            (outTableName as IDatasetName).Name = newName == "" ? dsnInTable.Name : newName;
+            outDatasetName.Name = newName == "" ? dsnInTable.Name : newName;
             outDatasetName.WorkspaceName = outWorkspaceName;
 
             // Perform additional field validation.
@@ -1861,9 +1858,7 @@ namespace HEM2XML
         {
             IScratchWorkspaceFactory2 pWorkspaceFactory = new ESRI.ArcGIS.DataSourcesGDB.FileGDBScratchWorkspaceFactoryClass();
 
-            IWorkspace pWorkspace = pWorkspaceFactory.DefaultScratchWorkspace;
-
-            return pWorkspace;
+            return pWorkspaceFactory.DefaultScratchWorkspace;
         }
     }
 }

@@ -62,8 +62,7 @@ namespace InvokeESRIRegAsm {
                 // Waits at most Timeout milliseconds: 30000 on install and 10000 on uninstall. A
                 // tool still running then is left to finish, and 0 is returned, as its exit code
                 // is not known yet.
-                int ExitCode = Process.WaitForExit(Timeout) ? Process.ExitCode : 0;
-                return ExitCode;
+                return Process.WaitForExit(Timeout) ? Process.ExitCode : 0;
             } finally {
                 if (Process != null) {
                     Process.Close();
