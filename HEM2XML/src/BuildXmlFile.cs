@@ -29,7 +29,7 @@ namespace HEM2XML
         }
 
         private XmlTextWriter writer;
-        private ZipOutputStream gzOs;
+        private ZipOutputStream zipOs;
         Func<Boolean> AbortOperation { get; set; }
         private string featType = "";
         private int areaLayerBeforeCount;
@@ -100,19 +100,19 @@ namespace HEM2XML
                 // FileMode.Create makes the target file or empties the one already there, so no
                 // bytes of an older file are left after the zip.
                 fs = new FileStream(fsName, FileMode.Create);
-                gzOs = new ZipOutputStream(fs);
+                zipOs = new ZipOutputStream(fs);
                 // The entry name comes from the title with its last four characters removed, for
                 // example "Events.zip" gives "Events.xml". A title shorter than four characters
                 // makes Substring throw.
                 ZipEntry zipEntry = new ZipEntry((Path.GetFileName((((string)hshtble["txtTitle"]).Substring(0, ((string)hshtble["txtTitle"]).Length - 4)) + ".xml")));
-                gzOs.SetLevel(9);
+                zipOs.SetLevel(9);
                 // Zip64 is turned off so the archive uses the plain zip format; an entry that
                 // needs Zip64 will then fail.
-                gzOs.UseZip64 = ICSharpCode.SharpZipLib.Zip.UseZip64.Off;
-                gzOs.PutNextEntry(zipEntry);
+                zipOs.UseZip64 = ICSharpCode.SharpZipLib.Zip.UseZip64.Off;
+                zipOs.PutNextEntry(zipEntry);
                 // Adding a UTF-8 byte order mark at the start of the XML would break reading the
                 // file back in ArcGIS.
-                writer = new XmlTextWriter(gzOs, new System.Text.UTF8Encoding(false)); // Suppress byte order marker... ARCGIS DOES NOT LIKE IT!!!!
+                writer = new XmlTextWriter(zipOs, new System.Text.UTF8Encoding(false)); // Suppress byte order marker... ARCGIS DOES NOT LIKE IT!!!!
 
                 addHeader(ref writer, hshtble);
 
@@ -304,8 +304,8 @@ namespace HEM2XML
                 writer.Flush();
                 writer.Close();
                 writer = null;
-                gzOs.Close();
-                gzOs = null;
+                zipOs.Close();
+                zipOs = null;
                 fs.Close();
                 fs = null;
             }
@@ -327,8 +327,8 @@ namespace HEM2XML
                     writer.Flush();
                     writer.Close();
                 }
-                if (gzOs != null)
-                    gzOs.Close();
+                if (zipOs != null)
+                    zipOs.Close();
                 if (fs != null)
                     cancelCleanup(fs);
             }

@@ -269,7 +269,7 @@ namespace HEM2XML
 
                                     // check to make sure that there is a value in the Meta_ProcessID field along with a unique GUID value
                                     bool hasMetaProcId = RequiredFieldValueCheck(ds, this.g_MetaProcessID);
-                                    bool hasPermANum = RequiredFieldValueCheck(ds, this.g_PermID);
+                                    bool hasPermNum = RequiredFieldValueCheck(ds, this.g_PermID);
 
                                     // Check to make sure that the values are valid GUIDs
                                     // {46C252DB-B6DC-49F1-B8CD-55051B6F2A22}
@@ -280,7 +280,7 @@ namespace HEM2XML
                                     if (hasMetaProcId)
                                         DoGUIDCheck(ds, this.g_MetaProcessID);
 
-                                    if (hasPermANum)
+                                    if (hasPermNum)
                                         isValidGuid_meta = DoGUIDCheck(ds, this.g_PermID);
 
                                     // The Permanent_Identifier + Meta_ProcessID pair check runs
@@ -619,19 +619,19 @@ namespace HEM2XML
             //check value within the field
             string errMsg = "";
             IField fld = fc.Fields.get_Field(fldIdx);
-            IQueryFilter fl = new QueryFilterClass();
+            IQueryFilter qf = new QueryFilterClass();
             if (fld.Type == esriFieldType.esriFieldTypeInteger || fld.Type == esriFieldType.esriFieldTypeDouble || fld.Type == esriFieldType.esriFieldTypeSmallInteger)
             {
                 if (fldNme == this.g_EventType)
                 {
                     // EventType must be a positive integer, so null, 0 and negative values are
                     // rejected. Other numeric fields reject only null and 0.
-                    fl.WhereClause = fldNme + " is NULL OR " + fldNme + " < 1";
+                    qf.WhereClause = fldNme + " is NULL OR " + fldNme + " < 1";
                     errMsg = fc.AliasName + ": The EventType field has to contain a positive integer. \n";
                 }
                 else
                 {
-                    fl.WhereClause = fldNme + " is NULL OR " + fldNme + " = 0";
+                    qf.WhereClause = fldNme + " is NULL OR " + fldNme + " = 0";
                     errMsg = fc.AliasName + ": The " + fldNme + " field cannot have 0 or null values. \n";
                 }
             }
@@ -645,18 +645,18 @@ namespace HEM2XML
                 }
                 else
                 {
-                    fl.WhereClause = fldNme + " is NULL OR " + fldNme + " = ''";
+                    qf.WhereClause = fldNme + " is NULL OR " + fldNme + " = ''";
                     errMsg = fc.AliasName + ": The " + fldNme + " field cannot have blank or null values. \n";
                 }
             }
             else // other types
             {
-                fl.WhereClause = fldNme + " is NULL OR " + fldNme + " = ''";
+                qf.WhereClause = fldNme + " is NULL OR " + fldNme + " = ''";
                 errMsg = fc.AliasName + ": The " + fldNme + " field cannot have blank or null values. \n";
             }
 
             // evaluate
-            if (fc.FeatureCount(fl) >= 1)
+            if (fc.FeatureCount(qf) >= 1)
             {
                 errorCheckMsg = errorCheckMsg + errMsg;
                 return false;
@@ -681,11 +681,11 @@ namespace HEM2XML
 
             //check value within the field
             IField fld = tbl.Fields.get_Field(fldIdx);
-            IQueryFilter fl = new QueryFilterClass();
-            fl.WhereClause = fldNme + " is NULL OR " + fldNme + " = ''";
+            IQueryFilter qf = new QueryFilterClass();
+            qf.WhereClause = fldNme + " is NULL OR " + fldNme + " = ''";
 
             // evaluate
-            if (tbl.RowCount(fl) >= 1)
+            if (tbl.RowCount(qf) >= 1)
             {
                 errorCheckMsg = errorCheckMsg + ds.Name + ": The " + fldNme + " field cannot have blank or null values. \n";
                 return false;
@@ -943,13 +943,13 @@ namespace HEM2XML
             var duplicates =
             from a in outputList.ToArray().Cast<string>()
             group a by a into grp
-            select new { Word = grp.Key, Count = grp.Count() } into x
+            select new { Pair = grp.Key, Count = grp.Count() } into x
             where x.Count >= 2
             select x;
 
             foreach (var dup in duplicates)
             {
-                this.errorCheckMsg = this.errorCheckMsg + ds.Name + ": Permanent_Identifier + Meta_ProcessID " + dup.Word + " is not unique. \n";
+                this.errorCheckMsg = this.errorCheckMsg + ds.Name + ": Permanent_Identifier + Meta_ProcessID " + dup.Pair + " is not unique. \n";
 
                 // Data set is large - Dont bother looping the rest
                 if (tabCount > 10000)
@@ -984,8 +984,8 @@ namespace HEM2XML
 
             if (dataStats.UniqueValueCount == 1)
             {
-                ICursor semiC = fc.Search(null, false) as ICursor;
-                IRow row = semiC.NextRow();
+                ICursor c1 = fc.Search(null, false) as ICursor;
+                IRow row = c1.NextRow();
                 // For any other field type the value stays 0, which doFeatureClassChecks treats as
                 // "no EventType seen yet".
                 int eventval = 0;
@@ -1003,7 +1003,7 @@ namespace HEM2XML
                 }
 
                 result = eventval;
-                if (Marshal.IsComObject(semiC)) Marshal.ReleaseComObject(semiC);
+                if (Marshal.IsComObject(c1)) Marshal.ReleaseComObject(c1);
             }
             else
             {
@@ -1588,11 +1588,11 @@ namespace HEM2XML
                     // Evaluate the metadata query definition
                     ICursor w = query_def_md.Evaluate();
                     int fldIdx_id = w.FindField(this.g_MetaProcessID);
-                    IRow col;
+                    IRow metRow;
 
-                    while ((col = w.NextRow()) != null)
+                    while ((metRow = w.NextRow()) != null)
                     {
-                        subsetArrayList_exist.Add("'" + col.get_Value(fldIdx_id).ToString().Replace("'", "''") + "'");
+                        subsetArrayList_exist.Add("'" + metRow.get_Value(fldIdx_id).ToString().Replace("'", "''") + "'");
                     }
 
                     // Source citations are filtered by the Meta_ProcessIDs actually found in the
@@ -1646,7 +1646,7 @@ namespace HEM2XML
                 ICursor lyr_csr = eventTable.Search(null, true);
                 IRow lyr_row = lyr_csr.NextRow();
 
-                int idx = eventTable.Fields.FindField("EVENT_NAME");
+                int nameFldIdx = eventTable.Fields.FindField("EVENT_NAME");
                 string layerNameString = "";
 
                 while (lyr_row != null)
@@ -1656,7 +1656,7 @@ namespace HEM2XML
                     // Multiroute event layers are left out of the filterable list.
                     if (multiRouteValue.ToString() == "N")// Note: We can not add multiRoute event layers!!!
                     {
-                        layerNameString = layerNameString + lyr_row.get_Value(idx) + ", ";
+                        layerNameString = layerNameString + lyr_row.get_Value(nameFldIdx) + ", ";
                     }
                     lyr_row = lyr_csr.NextRow();
                 }
@@ -1807,9 +1807,9 @@ namespace HEM2XML
                 fgdbScratchWksp = OpenFileGdbScratchWorkspace();
             }
 
-            IFeatureDataConverter fc = new FeatureDataConverterClass();
+            IFeatureDataConverter fdc = new FeatureDataConverterClass();
             // The 100 passed here is the flush interval for converted rows.
-            fc.ConvertFeatureClass(inFCName, null, null, outFCName, null, validatedFields, "", 100, 0);
+            fdc.ConvertFeatureClass(inFCName, null, null, outFCName, null, validatedFields, "", 100, 0);
 
             // Return the output feature class using a IName interface
             IName outName = outFCName as IName;

@@ -19,16 +19,16 @@ namespace InvokeESRIRegAsm {
             // The tool path is quoted because the Common Program Files folder usually contains
             // spaces.
             string Command = "\"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\ArcGIS\\bin\\ESRIRegAsm.exe\"";
-            string Command1 = Context.Parameters["arg1"];
-            string Command2 = " /p:Desktop /s";
+            string DllPath = Context.Parameters["arg1"];
+            string Options = " /p:Desktop /s";
 
             // The component path is quoted so a path with spaces stays one argument. For arg1 =
             // C:\A B\c.dll this gives "C:\A B\c.dll" /p:Desktop /s.
-            string test = "\"" + Command1 + "\"" + Command2;
+            string Arguments = "\"" + DllPath + "\"" + Options;
 
             // A nonzero exit code means the component was not registered, so the setup fails and
             // rolls back.
-            int ExitCode = ExecuteCommand(Command, test, 30000);
+            int ExitCode = ExecuteCommand(Command, Arguments, 30000);
             if (ExitCode != 0) {
                 throw new InstallException("ESRIRegAsm.exe exited with code " + ExitCode + ".");
             }
@@ -38,21 +38,21 @@ namespace InvokeESRIRegAsm {
             base.Uninstall(savedState);
             
             string Command = "\"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFiles) + "\\ArcGIS\\bin\\ESRIRegAsm.exe\"";
-            string Command1 = Context.Parameters["arg1"];
+            string DllPath = Context.Parameters["arg1"];
             // The same arguments as Install, plus /u to unregister.
-            string Command2 = " /p:Desktop /u /s";
+            string Options = " /p:Desktop /u /s";
 
-            string test = "\"" + Command1 + "\"" + Command2;
+            string Arguments = "\"" + DllPath + "\"" + Options;
 
-            ExecuteCommand(Command, test, 10000);
+            ExecuteCommand(Command, Arguments, 10000);
         }
 
-        public static int ExecuteCommand(string Command1, string Command2, int Timeout) {
+        public static int ExecuteCommand(string Command, string Arguments, int Timeout) {
             ProcessStartInfo ProcessInfo;
             Process Process = null;
 
             try {
-                ProcessInfo = new ProcessStartInfo(Command1, Command2);
+                ProcessInfo = new ProcessStartInfo(Command, Arguments);
                 ProcessInfo.CreateNoWindow = true;
                 // CreateNoWindow only takes effect when UseShellExecute is false.
                 ProcessInfo.UseShellExecute = false;
